@@ -118,15 +118,17 @@ namespace IBPSApplication
                 return;
             }
 
+            // A read that stops below leaves nothing to accept
+            AcceptLeads.Visible = false;
             k = 0;
 
             k = ReadHeaderFileIntoArray(F, WData, k);
+            F.Close();
             if (k < 2)
             {
                 AddLine("Trouble reading the header file (*.hea). Please inspect file using Notepad or a similar program to ensure typical format.");
                 return;
             }
-            F.Close();
 
             // The data file has to sit next to the header and share its name, with .dat in place
             // of .hea.
@@ -251,7 +253,7 @@ namespace IBPSApplication
             for (int i = 1; i < WFN + 1; i++)
             {
               
-                SelectedWaveformList.Items.Add(WData[i,8]);
+                SelectedWaveformList.Items.Add(WData[i,8] ?? "");
                 if (!standardfound)
                 {
                     for (int j = 0; j < 74; j++)
@@ -283,6 +285,7 @@ namespace IBPSApplication
 
         private void AcceptLeads_Click(object sender, EventArgs e)
         {
+            if (SelectedWaveformList.SelectedIndex == -1) return;
             AcceptLeads.Visible = false;
 
 
@@ -305,7 +308,7 @@ namespace IBPSApplication
             // Read the waveform from the data file                    
             double G = Convert.ToDouble(WData[SelectedWaveform, 2]);
             int B = Convert.ToInt32(WData[SelectedWaveform, 4]);
-            int Z = Convert.ToInt32(WData[SelectedWaveform, 13]);
+            int Z = Convert.ToInt32(WData[SelectedWaveform, 19]);
 
             double MU = -100000;
             double MI = 100000;
@@ -348,12 +351,12 @@ namespace IBPSApplication
                 if (WaveFormat == 16)
                 {
                     // Format 16 is little-endian 16-bit, one sample per two bytes, so R1 is not
-                    // used on this path.
-                    R = Read2sCompliment(B1 + B2 * 256 - B );
+                    // used on this path. The baseline Z is taken off as for 212.
+                    R = Read2sCompliment(B1 + B2 * 256 - B ) - Z;
                 }
 
 
-                    if (WFC == SelectedWaveform - 1)
+                    if (WFC == SelectedWaveform - 1 && WFSC < WFS)
                     {
                         MF.IBPWaveArray[WFSC] = R /  G;
 
@@ -369,10 +372,11 @@ namespace IBPSApplication
                         WFSC++;
                     }
                     // The second sample of a 212 group belongs to the next channel slot, and it
-                    // can fall in the next frame if the first sample closed a frame.
+                    // can fall in the next frame if the first sample closed a frame. Samples of a
+                    // frame past WFS, such as a last group's filler, are not kept.
                     if (WaveFormat == 212)
                     {
-                        if (WFC == SelectedWaveform - 1)
+                        if (WFC == SelectedWaveform - 1 && WFSC < WFS)
                         {
                             MF.IBPWaveArray[WFSC] = R1 / G;
 
@@ -427,12 +431,13 @@ namespace IBPSApplication
         //----------------------------------------------------
         // Reads in the waveform properties
         {
+            Array.Clear(WData, 0, WData.Length);
             while (!F.EndOfStream)
             {
                 String L = F.ReadLine();
                 if (ValidLine(L))
                 {
-                    int[] Spaces = new int[15];
+                    int[] Spaces = new int[L.Length + 2];
                     int K = FindSpaces(L, Spaces);
                     if (K > 19) return k = 0;
 
@@ -444,7 +449,7 @@ namespace IBPSApplication
                         {
                             int v = S.LastIndexOf("(");
                             int v1 = S.LastIndexOf(")");
-                            WData[k, 13] = S.Substring(v + 1, v1 - v - 1);
+                            WData[k, 19] = S.Substring(v + 1, v1 - v - 1);
                             S = S.Substring(0, S.LastIndexOf('('));
                         }
 
@@ -463,7 +468,7 @@ namespace IBPSApplication
 
         /// <summary>
         /// Spaces[0] is -1 and Spaces[K] is the line length, so fields are taken between successive
-        /// entries. K is the field count. The array holds only 15 entries.
+        /// entries. K is the field count. The array needs one entry more than the field count.
         /// </summary>
         private static int FindSpaces(String L, int[] Spaces)
         //-----------------------------------------------
@@ -547,18 +552,25 @@ namespace IBPSApplication
             catch (System.Exception ex)
             {
                 AddLine(ex.Message);
-                CancelWebDownload.Enabled = true;
+                CancelWebDownload.Enabled = false;
             }
         }
 
         /// <summary>
         /// One WebClient handles both downloads in turn. PNetHeaDownLoad tells the header
         /// completion apart from the data completion, and the data step is started only after the
-        /// header has finished.
+        /// header has finished. A failed download is cleaned up as a cancelled one, and neither goes
+        /// on to the next step.
         /// </summary>
         void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
             AddLine();
+            if (e.Error != null)
+            {
+                AddLine(e.Error.Message);
+                CancelWebDownload_Click(this, null);
+            }
+            if (e.Error != null || e.Cancelled) return;
             if (PNetHeaDownLoad)
             {
                 PNetHeaDownLoad = false;

@@ -82,12 +82,15 @@ namespace IBP_Sim.Tests
         [InlineData("16")]
         public void ReadListsChannelsAndAcceptDecodesThePreselectedPressure(String format)
         {
-            // 212: ECG, ABP. 16: ECG, ART, CVP, and a channel in another file that is left out.
-            // Only the first pressure channel is preselected.
-            String[] names = format == "212" ? new[] { "ECG", "ABP" } : new[] { "ECG", "ART", "CVP" };
+            // 212: ABP, ECG, CVP, 27 samples, so the last group ends in a filler. 16: ECG, ART, CVP,
+            // and a channel in another file that is left out. Only the first pressure channel is
+            // preselected; its line has a baseline and a description of many words.
+            String[] names = format == "212" ? new[] { "ABP", "ECG", "CVP" } : new[] { "ECG", "ART", "CVP" };
+            int p = format == "212" ? 0 : 1;
             int range = format == "212" ? 4096 : 65536;
             int[][] frames = Enumerable.Range(0, 9).Select(i => names.Select((n, c) => (i * 997 * (c + 1)) % range - range / 2).ToArray()).ToArray();
             List<String> signals = names.Select(n => Signal("mgh002", format, 4, n)).ToList();
+            signals[p] = signals[p].Replace("(0)", "(100)") + " from a radial artery line with a fluid-filled catheter";
             if (format == "16")
                 signals.Add("mgh002_2.dat 16 200 12 0 0 0 0 PAP");
             WriteRecord(Local, "mgh002", format, signals, frames);
@@ -96,14 +99,14 @@ namespace IBP_Sim.Tests
 
             ListBox channels = Get<ListBox>(FL, "SelectedWaveformList");
             Assert.Equal(names, channels.Items.Cast<String>());
-            Assert.Equal(1, channels.SelectedIndex);
+            Assert.Equal(p, channels.SelectedIndex);
             Assert.Equal("mgh002", MF.IBPWaveformName.Text);
             Assert.Equal(250, MF.IBPSR);
             Assert.Equal(9, MF.IBPSN);
 
             Get<Button>(FL, "AcceptLeads").PerformClick();
 
-            Assert.Equal(frames.Select(f => f[1] / 4.0), MF.IBPWaveArray);
+            Assert.Equal(frames.Select(f => (f[p] - 100) / 4.0), MF.IBPWaveArray);
             Assert.Contains(MF.IBPWaveArray, v => v < 0);
             Assert.True(MF.IBPDataReady);
         }
@@ -112,13 +115,15 @@ namespace IBP_Sim.Tests
         public void HeaderWithOtherFormatIsRefusedAndOneWithoutPressureHasNoPreselection()
         {
             WriteRecord(Local, "mgh001", "80", new[] { Signal("mgh001", "80", 200, "ABP") }, new[] { new[] { 1 } });
-            WriteRecord(Local, "mgh002", "16", new[] { Signal("mgh002", "16", 200, "ECG") }, new[] { new[] { 1 } });
+            WriteRecord(Local, "mgh002", "16", new[] { "mgh002.dat 16 200 12 0 0 0 0" }, new[] { new[] { 1 } });
+            DownloadOrRead("mgh002"); // shows Accept
 
             DownloadOrRead("mgh001");
 
             Assert.Contains("Format 80 is not recognized", Get<TextBox>(FL, "LoadMessage").Text);
             Assert.False(Get<Button>(FL, "AcceptLeads").Visible);
 
+            // Nothing of mgh001's header is left for mgh002's signal, which has no description
             DownloadOrRead("mgh002");
 
             Assert.Equal(-1, Get<ListBox>(FL, "SelectedWaveformList").SelectedIndex);
@@ -209,16 +214,19 @@ namespace IBP_Sim.Tests
 
         /// <summary>
         /// Writes folder + record + .hea and .dat: 250 Hz, frames[i][c] is sample i of channel c.
+        /// A 212 file with an odd sample count is filled up to a whole group with a zero sample.
         /// </summary>
         private static void WriteRecord(String folder, String record, String format, IList<String> signals, int[][] frames)
         {
             Directory.CreateDirectory(folder);
             File.WriteAllText(folder + record + ".hea", "# test record\n" + record + " " + signals.Count + " 250 " + frames.Length + "\n" + String.Join("\n", signals) + "\n");
 
-            int[] s = frames.SelectMany(f => f).ToArray();
+            List<int> s = frames.SelectMany(f => f).ToList();
+            if (format == "212" && s.Count % 2 == 1)
+                s.Add(0); // the last group's filler
             List<byte> data = new List<byte>();
             if (format == "212")
-                for (int i = 0; i < s.Length; i += 2)
+                for (int i = 0; i < s.Count; i += 2)
                     data.AddRange(new[] { (byte)s[i], (byte)(((s[i] >> 8) & 15) | ((s[i + 1] >> 4) & 240)), (byte)s[i + 1] });
             else
                 foreach (int v in s)
