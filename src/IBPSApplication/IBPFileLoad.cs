@@ -82,7 +82,7 @@ namespace IBPSApplication
             IBPNames = new String[74];
 
             r = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("IBP_Sim.Physionet.BPNames.txt"));
-            for (int i = 0; i < 74; i++)
+            for (int i = 0; i < IBPNames.Length; i++)
                 IBPNames[i] = r.ReadLine();
             r.Close();
 
@@ -256,7 +256,7 @@ namespace IBPSApplication
                 SelectedWaveformList.Items.Add(WData[i,8] ?? "");
                 if (!standardfound)
                 {
-                    for (int j = 0; j < 74; j++)
+                    for (int j = 0; j < IBPNames.Length; j++)
                     {
                         if (WData[i, 8] == IBPNames[j])
                         {
