@@ -417,9 +417,9 @@ namespace IBPSApplication
             LoadMessage.Cut();
         }
         //----------------------------------------------------
-        private void AddLine(string AAA)
+        private void AddLine(string Line)
         {
-            LoadMessage.AppendText(AAA + "\r\n");
+            LoadMessage.AppendText(Line + "\r\n");
         }
         //----------------------------------------------------
         private void AddLine()
@@ -493,10 +493,10 @@ namespace IBPSApplication
         /// the format. For 212, A2CL is 2047 and A2CS is 4096, so 4095 maps to -1. For 16 they are
         /// 32767 and 65536.
         /// </summary>
-        private int Read2sCompliment(int B2)
+        private int Read2sCompliment(int Raw)
         {
-            if (B2 > A2CL) B2 -= A2CS;
-            return B2;
+            if (Raw > A2CL) Raw -= A2CS;
+            return Raw;
         }
 
 
