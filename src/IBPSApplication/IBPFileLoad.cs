@@ -331,7 +331,7 @@ namespace IBPSApplication
                 if (i % 100000 == 0)
                 {
                     Delete4Char();
-                    LoadMessage.AppendText((Convert.ToString(((100 * i) / WFLR).ToString() + "%    ")).Substring(0, 4));
+                    LoadMessage.AppendText((((100 * i) / WFLR).ToString() + "%    ").Substring(0, 4));
                 }
 
 
@@ -439,7 +439,7 @@ namespace IBPSApplication
                 {
                     int[] Spaces = new int[L.Length + 2];
                     int K = FindSpaces(L, Spaces);
-                    if (K > 19) return k = 0;
+                    if (K > 19) return 0;
 
                     for (int i = 0; i < K; i++)
                     {
@@ -457,7 +457,7 @@ namespace IBPSApplication
                         WData[k, i] = S;
                     }
                     k++;
-                    if (k > 19) return k = 0;
+                    if (k > 19) return 0;
                 }
 
             }
@@ -485,7 +485,7 @@ namespace IBPSApplication
         //---------------------------------------
         {
             // A blank line or a line that starts with '#' is a comment and is skipped.
-            return ((!(L.Length == 0)) && (!(L[0] == '#')));
+            return L.Length != 0 && L[0] != '#';
         }
 
         /// <summary>
@@ -540,7 +540,7 @@ namespace IBPSApplication
                 return;
             }
 
-            System.Uri Uri = new System.Uri(PNetWeb + Wave + dat); ;
+            System.Uri Uri = new System.Uri(PNetWeb + Wave + dat);
 
             LoadMessage.AppendText("Downloading data file from the internet:   0%");
             CancelWebDownload.Enabled = true;
@@ -587,7 +587,7 @@ namespace IBPSApplication
         void client_DownloadProgressChanged(object sender, System.Net.DownloadProgressChangedEventArgs e)
         {
             Delete4Char();
-            LoadMessage.AppendText(((e.ProgressPercentage).ToString() + "%    ").Substring(0, 4));
+            LoadMessage.AppendText((e.ProgressPercentage.ToString() + "%    ").Substring(0, 4));
         }
 
         private void PNetDatabases_SelectedIndexChanged(object sender, EventArgs e)
