@@ -1,11 +1,9 @@
 using System;
 using System.ComponentModel;
-using System.Linq;
 using System.Windows.Forms;
 using System.Net;
 using System.IO;
 using System.Reflection;
-using System.Drawing.Drawing2D;
 
 
 namespace IBPSApplication
